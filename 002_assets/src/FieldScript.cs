@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 public class FieldScript : SceneryBase , ISceneryBase{
 

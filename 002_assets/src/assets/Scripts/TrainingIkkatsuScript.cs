@@ -1,5 +1,5 @@
 using System;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 using UnityEngine;
 
 public class TrainingIkkatsuScript : SceneryBase, ISceneryBase

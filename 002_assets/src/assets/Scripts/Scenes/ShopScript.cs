@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 public class ShopScript : SceneryBase, ISceneryBase {
 	private UIDragScrollView dragScrollView;

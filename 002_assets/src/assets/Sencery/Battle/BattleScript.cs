@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;

@@ -1,5 +1,5 @@
 using System;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 public class TopScript : SceneryBase, ISceneryBase
 {
