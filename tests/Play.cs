@@ -33,10 +33,21 @@ public static class Play {
 		Engine.Step();
 	}
 
-	private static void ResetStatics(System.Reflection.Assembly assembly, Func<Type, bool> which) {
+	// The runtime runs a type initializer once; calling its code again gives the statics their first values.
+	private static unsafe void ResetStatics(System.Reflection.Assembly assembly, Func<Type, bool> which) {
+		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
 		foreach (Type type in assembly.GetTypes()) {
-			if (type.TypeInitializer != null && !type.ContainsGenericParameters && which(type)) {
-				type.TypeInitializer.Invoke(null, null);
+			if (type.ContainsGenericParameters || !which(type)) {
+				continue;
+			}
+			// default values have no initializer, so clear every field before running the type initializer again
+			foreach (var field in type.GetFields(flags)) {
+				if (!field.IsLiteral && !field.IsInitOnly) {
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+			if (type.TypeInitializer != null) {
+				((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
 			}
 		}
 	}

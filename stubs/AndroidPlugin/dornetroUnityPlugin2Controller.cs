@@ -20,7 +20,7 @@ namespace com.dornetro.unity.dornetroUnityPlugin2 {
 		public static string[] installedPackages = new string[0];
 
 		// ポイントサーバー：appUUIDごとの残高。serverDownの間はエラーを返す
-		public static readonly Dictionary<string, int> balances = new Dictionary<string, int>();
+		public static Dictionary<string, int> balances = new Dictionary<string, int>();
 		public static bool serverDown;
 
 		public static object Call(string method, object[] args) {

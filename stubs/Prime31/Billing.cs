@@ -33,7 +33,7 @@ public static class GoogleIAB {
 }
 
 public static class IAP {
-	internal static readonly List<GooglePurchase> purchases = new List<GooglePurchase>();
+	internal static List<GooglePurchase> purchases = new List<GooglePurchase>();
 	private static bool paying;
 	private static string publicKey;
 	private static Action<bool, string> purchaseCompletionAction;

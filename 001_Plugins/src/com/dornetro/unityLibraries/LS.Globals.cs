@@ -28,7 +28,7 @@ namespace com.dornetro.unityLibraries {
 
 			//PlayerPrefsに直接読み書きする整数の表。名前ごとに1つ
 			public class SavableInt {
-				private static readonly Dictionary<string, SavableInt> instances = new Dictionary<string, SavableInt>();
+				private static Dictionary<string, SavableInt> instances = new Dictionary<string, SavableInt>();
 				private readonly SavableKeys keys;
 
 				private SavableInt(string name) {
@@ -59,7 +59,7 @@ namespace com.dornetro.unityLibraries {
 
 			//PlayerPrefsに直接読み書きする真偽値の表。名前ごとに1つ
 			public class SavableBool {
-				private static readonly Dictionary<string, SavableBool> instances = new Dictionary<string, SavableBool>();
+				private static Dictionary<string, SavableBool> instances = new Dictionary<string, SavableBool>();
 				private readonly SavableKeys keys;
 
 				private SavableBool(string name) {

@@ -68,7 +68,7 @@ namespace com.dornetro.unityLibraries {
 				public Action onFinished;
 			}
 
-			private static readonly Dictionary<string, Tween> tweens = new Dictionary<string, Tween>();
+			private static Dictionary<string, Tween> tweens = new Dictionary<string, Tween>();
 
 			//同じキーのものは置き換える
 			public static void EasyStart(string key, Type type, float seconds, float from, float to, Action<float> onUpdate, Action onFinished) {
