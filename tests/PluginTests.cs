@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using com.dornetro.unity.dornetroUnityPlugin2;
 using UnityEngine;
 using Xunit;
@@ -46,8 +45,8 @@ public class PluginTests {
 	public void FirstLoopShowsTheStartAdAndEveryFifthStartAsksForAReview() {
 		Play.Start();
 		Play.Frames(10);
-		Assert.Single(Play.log.Where(line => line.Contains("initIMobileFullScreenAd(" + Activity + ", 0, 0, 0)")));
-		Assert.Single(Play.log.Where(line => line.Contains("showIMobileFullScreenAd(" + Activity + ", 0)")));
+		Assert.Single(Play.log, line => line.Contains("initIMobileFullScreenAd(" + Activity + ", 0, 0, 0)"));
+		Assert.Single(Play.log, line => line.Contains("showIMobileFullScreenAd(" + Activity + ", 0)"));
 		for (int start = 2; start <= 4; start++) {
 			Play.Restart();
 			Assert.False(Play.Active("Layout_LS/FiveStarReview"));
