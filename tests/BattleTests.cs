@@ -214,6 +214,8 @@ public class BattleTests {
 		Sequencer.Update(10.1f);
 		Assert.Equal(new[] { "first", "second", "third", "fourth" }, done);
 		Assert.False(Sequencer.IsFinished("b"));
+		Sequencer.SetForceFinish();
+		Assert.False(Sequencer.IsFinished("DEFAULT_TAG"));
 	}
 
 	[Fact]

@@ -25,10 +25,11 @@ public class ShopTests {
 
 		PlayerPrefs.SetString("GentlemanStone_PointUpError", "200,50");
 		IAP.AddUnconsumedPurchaseForTest("stone_500");
+		IAP.AddUnconsumedPurchaseForTest("stone_200");
 		Play.Click("Layout_FrontPanel/Bottom/bottom_1");
 		Play.Click("Layout_FrontPanel/Bottom/bottom_3");
-		Assert.Equal(1984, GentlemanStone.stoneCount);
-		Assert.Equal("1984", Play.Digits("Layout_ShopBuy/StoneCount", "Number_", 19));
+		Assert.Equal(2184, GentlemanStone.stoneCount);
+		Assert.Equal("2184", Play.Digits("Layout_ShopBuy/StoneCount", "Number_", 19));
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("GentlemanStone_PointUpError"));
 		Assert.Empty(IAP.androidPurchasedItems);
 

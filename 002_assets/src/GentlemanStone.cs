@@ -131,7 +131,7 @@ public class GentlemanStone
         productIds[2000] = buyableItemList_Android[2];
         productIds[10000] = buyableItemList_Android[3];
 
-        GoogleIABEventListener.consumePurchaseSucceededEventCallBack = () => { };
+        GoogleIABEventListener.consumePurchaseSucceededEventCallBack = (GooglePurchase consumed) => { };
         IAP.purchaseConsumableProduct(productIds[buyCount], (bool didSucceed, string error) => {
             if (didSucceed) {
                 UpStone(buyCount, successAction, failedActoin);
@@ -197,9 +197,9 @@ public class GentlemanStone
                 } catch (System.FormatException) {
                     continue;
                 }
-                GoogleIABEventListener.consumePurchaseSucceededEventCallBack = () => {
+                GoogleIABEventListener.consumePurchaseSucceededEventCallBack = (GooglePurchase consumed) => {
                     dornetroUnityPlugin2.sendGoogleAnalyticsEvent("forProgrammer", "payRetry", "consumeRetrySuccess");
-                    UpStone(upPoint, successAction, () => { });
+                    UpStone(int.Parse(consumed.productId.Replace("stone_", string.Empty)), successAction, () => { });
                 };
                 GoogleIAB.consumeProduct(purchase.productId);
             }

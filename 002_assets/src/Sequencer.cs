@@ -196,7 +196,7 @@ public class Sequencer
             return true;
         }
 
-        return !(_tasks[tag] == null || _tasks[tag].Count == 0);
+        return !(!_tasks.ContainsKey(tag) || _tasks[tag] == null || _tasks[tag].Count == 0);
     }
 
     /// <summary>

@@ -18,7 +18,16 @@ public class GooglePurchase {
 }
 
 public class GoogleIABEventListener : MonoBehaviour {
-	public static Action consumePurchaseSucceededEventCallBack = () => { };
+	public static Action<GooglePurchase> consumePurchaseSucceededEventCallBack = (purchase) => { };
+	internal static List<GooglePurchase> consumed = new List<GooglePurchase>();
+
+	// 消費の成功は端末と同じく後のフレームで届く
+	void Update() {
+		foreach (GooglePurchase purchase in consumed.ToArray()) {
+			consumed.Remove(purchase);
+			consumePurchaseSucceededEventCallBack(purchase);
+		}
+	}
 }
 
 public static class GoogleIAB {
@@ -28,7 +37,8 @@ public static class GoogleIAB {
 			return;
 		}
 		IAP.purchases.Remove(purchase);
-		GoogleIABEventListener.consumePurchaseSucceededEventCallBack();
+		GoogleIABEventListener.consumed.Add(purchase);
+		GameObject.Find("GoogleIABEventListener").GetComponent<GoogleIABEventListener>();
 	}
 }
 
