@@ -38,6 +38,7 @@ public static class GoogleIAB {
 		}
 		IAP.purchases.Remove(purchase);
 		GoogleIABEventListener.consumed.Add(purchase);
+		// 受け取り役がシーンに無ければ置く
 		GameObject.Find("GoogleIABEventListener").GetComponent<GoogleIABEventListener>();
 	}
 }
