@@ -63,9 +63,9 @@ public class Field2Script : SceneryBase , ISceneryBase{
 
 	public void OnChangeScenery(){
 		if (Globals.userData ["AdOffBought"] == 0) {
-			AdManager ad_ = AdManager.GetInstance ();
-			ad_.ShowSelect(new string[]{ "IMobileIconAd" });	
-			ad_.Get ("IMobileIconAd").Move (0, -375);
+			AdManager adManager = AdManager.GetInstance ();
+			adManager.ShowSelect(new string[]{ "IMobileIconAd" });	
+			adManager.Get ("IMobileIconAd").Move (0, -375);
 		}
 
 		Control.SetBackKeyEvent (delegate {

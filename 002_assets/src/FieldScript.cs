@@ -72,9 +72,9 @@ public class FieldScript : SceneryBase , ISceneryBase{
 	
 	public void OnChangeScenery(){
 		if (Globals.userData ["AdOffBought"] == 0) {
-			AdManager ad_ = AdManager.GetInstance ();
-			ad_.ShowSelect(new string[]{ "IMobileIconAd" });	
-			ad_.Get ("IMobileIconAd").Move (0, -375);
+			AdManager adManager = AdManager.GetInstance ();
+			adManager.ShowSelect(new string[]{ "IMobileIconAd" });	
+			adManager.Get ("IMobileIconAd").Move (0, -375);
 		}
 
 		Control.SetBackKeyEvent (delegate {

@@ -90,7 +90,7 @@ public class Sequencer
     }
     private static bool allStopped = true;
 
-    static void l(string str)
+    static void Log(string str)
     {
         System.Console.WriteLine(str);
     }

@@ -155,23 +155,23 @@ public class TopScript : SceneryBase, ISceneryBase
 		// Popup
 		//今の時間と差分が多い場合は最大放置数値を使用して計算
 		if (Globals.pps != 0) {
-			double date = Utils.GetUnixMicrotime ();
-			ulong item = 0;
-			if (date - Globals.beforTime > Globals.userData ["automationHour"] * 3600) {
-				item = Globals.pps * (ulong)Globals.userData ["automationHour"] * 3600;
+			double now = Utils.GetUnixMicrotime ();
+			ulong gold = 0;
+			if (now - Globals.beforTime > Globals.userData ["automationHour"] * 3600) {
+				gold = Globals.pps * (ulong)Globals.userData ["automationHour"] * 3600;
 			} else {
-				item = (ulong)(Globals.pps * (date - Globals.beforTime));
+				gold = (ulong)(Globals.pps * (now - Globals.beforTime));
 			}
 			
-			UISprite[] ItemLv = new UISprite[19];
-			UISprite[] ItemLvComma = new UISprite[6];
+			UISprite[] goldNumbers = new UISprite[19];
+			UISprite[] goldCommas = new UISprite[6];
 			for (int count = 1; count <= 18; count++) {
-				ItemLv [count] = this.Find ("PopupAuto/Gold/Number_" + count).GetComponent<UISprite> ();
+				goldNumbers [count] = this.Find ("PopupAuto/Gold/Number_" + count).GetComponent<UISprite> ();
 			}
 			for (int count = 1; count <= 5; count++) {
-				ItemLvComma [count] = this.Find ("PopupAuto/Gold/Comma_" + count).GetComponent<UISprite> ();
+				goldCommas [count] = this.Find ("PopupAuto/Gold/Comma_" + count).GetComponent<UISprite> ();
 			}
-			Utils.SetImageNumbersWithComma (item, ItemLv, "Top_popup_number", 18, ItemLvComma, "Top_popup_comma", 5);
+			Utils.SetImageNumbersWithComma (gold, goldNumbers, "Top_popup_number", 18, goldCommas, "Top_popup_comma", 5);
 			
 			Utils.SetImageNumbers (Globals.userData ["automationHour"], new UISprite[]{ null, this.Find ("PopupAuto/Hour/Number_1").GetComponent<UISprite> (), this.Find ("PopupAuto/Hour/Number_2").GetComponent<UISprite> () }, "Top_popup_time", 2); 
 		} else {

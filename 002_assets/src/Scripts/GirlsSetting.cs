@@ -63,9 +63,9 @@ public class GirlsSetting
 	public class CostumeDef{
 		public string restAnimPath;
 		public string attackAnimPath;
-		public CostumeDef(string a, string b){
-			restAnimPath = "SpriteStudioPrefabs/" + a;
-			attackAnimPath = "SpriteStudioPrefabs/" + b;
+		public CostumeDef(string restAnim, string attackAnim){
+			restAnimPath = "SpriteStudioPrefabs/" + restAnim;
+			attackAnimPath = "SpriteStudioPrefabs/" + attackAnim;
 		}
 	}
 

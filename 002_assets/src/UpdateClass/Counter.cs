@@ -66,15 +66,15 @@ public class Counter {
 		
 		//5000を超えたら少数点を無視
 		if( Globals.pps > 5000 ) {
-			ulong ainokoTotalPoint = (ulong)((float)Globals.pps * time);
-			Globals.totalPoint += ainokoTotalPoint;
+			ulong addPoint = (ulong)((float)Globals.pps * time);
+			Globals.totalPoint += addPoint;
 		}
 		else {
 			double finalPoint = (double)Globals.pps * (double)time;
 			Globals.totalPoint += (ulong)finalPoint;
-			float ainokoPoint = (float)finalPoint % 1;
+			float fractionPoint = (float)finalPoint % 1;
 			//端数切り捨て小数点も利用
-			miniPoint += ainokoPoint;
+			miniPoint += fractionPoint;
 			if( miniPoint > 1){
 				Globals.totalPoint += 1;
 				miniPoint -= 1;
@@ -111,14 +111,14 @@ public class Counter {
 				}
 				//オーバーフローに値したらHOLDに移行
 				try {
-					ulong mitsuwu = checked( Setting.ITEM_EFFECTIVE[i] * (ulong)Math.Pow(10, j-1) );
+					ulong effective = checked( Setting.ITEM_EFFECTIVE[i] * (ulong)Math.Pow(10, j-1) );
 					//通常
 					if( j == basePoint ) {
-						bairitu = checked( bairitu + mitsuwu * nokori );
+						bairitu = checked( bairitu + effective * nokori );
 					}
 					//繰り上げ分
 					else {
-						bairitu = checked( bairitu + mitsuwu * 100 );
+						bairitu = checked( bairitu + effective * 100 );
 					}
 				}
 				catch(OverflowException e) {

@@ -88,7 +88,7 @@ public class TrainingIkkatsuScript : SceneryBase, ISceneryBase
 	{
 		Exp.SetExpImage ();
 		
-		var tmpCount = 1;
+		var scoutCount = 1;
 		var lastYpos = 0f;
 		Vector3[] positionList = {
 			new Vector3 (0, 0, 0),
@@ -118,7 +118,7 @@ public class TrainingIkkatsuScript : SceneryBase, ISceneryBase
 			memberList [i].SetActive (true);
 			
 			memberList [i].transform.localScale = new Vector3 (1, 1, 1);
-			memberList [i].transform.localPosition = positionList [tmpCount];
+			memberList [i].transform.localPosition = positionList [scoutCount];
 			
 			if (i <= 8) {
 				memberList [i].transform.Find ("CharacterImage").GetComponent <UISprite> ().atlas = GameObject.Find ("Textures").transform.Find ("Girls_1").GetComponent <UIAtlas> ();
@@ -204,8 +204,8 @@ public class TrainingIkkatsuScript : SceneryBase, ISceneryBase
 				memberList [i].transform.Find ("Selected").gameObject.SetActive (false);
 			}
 
-			lastYpos = -1 * positionList [tmpCount].y;
-			tmpCount += 1;
+			lastYpos = -1 * positionList [scoutCount].y;
+			scoutCount += 1;
 		}
 
 		Find ("IkkatsuScroll/ikkatsu_back2").transform.localPosition = new Vector3 (0, -1 * lastYpos - 460, 0);		

@@ -83,7 +83,7 @@ public class TrainingScript : SceneryBase, ISceneryBase
 	{
 		Exp.SetExpImage ();
 		
-		var tmpCount = 1;
+		var scoutCount = 1;
 		var lastYpos = 0f;
 		Vector3[] positionList = {
 			new Vector3 (0, 0, 0),
@@ -113,7 +113,7 @@ public class TrainingScript : SceneryBase, ISceneryBase
 			memberList [i].SetActive (true);
 			
 			memberList [i].transform.localScale = new Vector3 (1, 1, 1);
-			memberList [i].transform.localPosition = positionList [tmpCount];
+			memberList [i].transform.localPosition = positionList [scoutCount];
 			
 			if (i <= 8) {
 				memberList [i].transform.Find ("CharacterImage").GetComponent <UISprite> ().atlas = GameObject.Find ("Textures").transform.Find ("Girls_1").GetComponent <UIAtlas> ();
@@ -130,8 +130,8 @@ public class TrainingScript : SceneryBase, ISceneryBase
 				memberList [i].transform.Find ("LV/Number_3").GetComponent<UISprite> ()
 			}, "training_LV_number", 3);
 			
-			var Tmp = Girl.GetNextExp (i);
-			ImageUtils.SetImageNumbersReadableAir (Tmp, memberList [i].transform.Find ("NeedExp"), ImageUtils.ImageNumbersAlign.Right);
+			var nextExp = Girl.GetNextExp (i);
+			ImageUtils.SetImageNumbersReadableAir (nextExp, memberList [i].transform.Find ("NeedExp"), ImageUtils.ImageNumbersAlign.Right);
 
 			Utils.SetImageNumbersWithComma (Girl.GetRealAttack (i), new UISprite[]{
 				null,
@@ -181,7 +181,7 @@ public class TrainingScript : SceneryBase, ISceneryBase
 				}, "training_data_number", 3);
 			}
 			
-			if (Globals.userData ["Exp"] >= Tmp && Girl.GetLV (i) != 200) {
+			if (Globals.userData ["Exp"] >= nextExp && Girl.GetLV (i) != 200) {
 				memberList [i].transform.Find ("ButtonKyouka").gameObject.SetActive (true);
 				memberList [i].transform.Find ("ButtonKyouka_gray").gameObject.SetActive (false);
 			} else {
@@ -196,8 +196,8 @@ public class TrainingScript : SceneryBase, ISceneryBase
 				memberList [i].transform.Find ("Selected").gameObject.SetActive (false);
 			}
 
-			lastYpos = -1 * positionList [tmpCount].y;
-			tmpCount += 1;
+			lastYpos = -1 * positionList [scoutCount].y;
+			scoutCount += 1;
 		}
 		
 		Find ("TrainingScroll/team_ButtonTeam").transform.localPosition = new Vector3 (0, -1 * lastYpos - 530, 0);

@@ -1077,7 +1077,7 @@ public class BattleScript : SceneryBase, ISceneryBase
         }
         Dictionary<string, string> getImageDict = new Dictionary<string, string>();
         Dictionary<string, string> getTextDict = new Dictionary<string, string>();
-        Dictionary<String, int> currentEquipDict = new Dictionary<String, int>();
+        Dictionary<String, int> boostDict = new Dictionary<String, int>();
 
         getImageDict["1-1"] = "get_1_1";
         getImageDict["1-3"] = "get_1_3";
@@ -1203,41 +1203,41 @@ public class BattleScript : SceneryBase, ISceneryBase
         getTextDict["20-3"] = "boost";
         getTextDict["20-5"] = "boost";
 
-        currentEquipDict["3-1"] = 50;
-        currentEquipDict["4-1"] = 50;
-        currentEquipDict["5-1"] = 50;
-        currentEquipDict["5-3"] = 50;
-        currentEquipDict["5-5"] = 50;
-        currentEquipDict["6-3"] = 100;
-        currentEquipDict["6-5"] = 100;
-        currentEquipDict["7-1"] = 100;
-        currentEquipDict["7-5"] = 100;
-        currentEquipDict["8-1"] = 100;
-        currentEquipDict["8-5"] = 100;
-        currentEquipDict["9-1"] = 100;
-        currentEquipDict["9-5"] = 100;
-        currentEquipDict["10-1"] = 100;
-        currentEquipDict["10-3"] = 200;
-        currentEquipDict["11-3"] = 200;
-        currentEquipDict["11-5"] = 200;
-        currentEquipDict["12-3"] = 200;
-        currentEquipDict["12-5"] = 600; 
-        currentEquipDict["13-3"] = 200;
-        currentEquipDict["13-5"] = 600; 
-        currentEquipDict["14-3"] = 200; 
-        currentEquipDict["14-5"] = 600; 
-        currentEquipDict["15-3"] = 200;
-        currentEquipDict["15-5"] = 600;
-        currentEquipDict["16-3"] = 200;
-        currentEquipDict["16-5"] = 600;
-        currentEquipDict["17-3"] = 200;
-        currentEquipDict["17-5"] = 600;
-        currentEquipDict["18-3"] = 200;
-        currentEquipDict["18-5"] = 600;
-        currentEquipDict["19-3"] = 600;
-        currentEquipDict["19-5"] = 600;
-        currentEquipDict["20-3"] = 600;
-        currentEquipDict["20-5"] = 600;
+        boostDict["3-1"] = 50;
+        boostDict["4-1"] = 50;
+        boostDict["5-1"] = 50;
+        boostDict["5-3"] = 50;
+        boostDict["5-5"] = 50;
+        boostDict["6-3"] = 100;
+        boostDict["6-5"] = 100;
+        boostDict["7-1"] = 100;
+        boostDict["7-5"] = 100;
+        boostDict["8-1"] = 100;
+        boostDict["8-5"] = 100;
+        boostDict["9-1"] = 100;
+        boostDict["9-5"] = 100;
+        boostDict["10-1"] = 100;
+        boostDict["10-3"] = 200;
+        boostDict["11-3"] = 200;
+        boostDict["11-5"] = 200;
+        boostDict["12-3"] = 200;
+        boostDict["12-5"] = 600; 
+        boostDict["13-3"] = 200;
+        boostDict["13-5"] = 600; 
+        boostDict["14-3"] = 200; 
+        boostDict["14-5"] = 600; 
+        boostDict["15-3"] = 200;
+        boostDict["15-5"] = 600;
+        boostDict["16-3"] = 200;
+        boostDict["16-5"] = 600;
+        boostDict["17-3"] = 200;
+        boostDict["17-5"] = 600;
+        boostDict["18-3"] = 200;
+        boostDict["18-5"] = 600;
+        boostDict["19-3"] = 600;
+        boostDict["19-5"] = 600;
+        boostDict["20-3"] = 600;
+        boostDict["20-5"] = 600;
 
         if (getTextDict[Globals.battleStage + "-" + Globals.battleSubStage] == "get")
         {
