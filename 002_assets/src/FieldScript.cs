@@ -26,7 +26,7 @@ public class FieldScript : SceneryBase , ISceneryBase{
 
 		ClickEvent.SetOnClickEvent( Find( "SubWindow/Field_sub_button_battle" ) ,
 			                          delegate{
-				if(Globals.totalPoint < ((ulong)StageSetting.stageAttack[""+Globals.battleStage+"-"+ Globals.battleSubStage])*3 ){
+				if(Globals.totalPoint < StageSetting.stageAttack[""+Globals.battleStage+"-"+ Globals.battleSubStage]*3 ){
 					Control.subLayouts["FieldCaution"].SetActive(true);
 				}else{
 					OnClickBattleStart();

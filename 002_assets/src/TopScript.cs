@@ -317,7 +317,7 @@ public class TopScript : SceneryBase, ISceneryBase
 	{
 		int nextCoinEffectNumber_copy = nextCoinEffectNumber;
 
-		ImageUtils.SetImageNumbersReadableAir ((ulong)((Globals.pps > 0) ? Globals.pps : 1), this.Find ("TapEffect" + nextCoinEffectNumber), ImageUtils.ImageNumbersAlign.Disable);
+		ImageUtils.SetImageNumbersReadableAir ((Globals.pps > 0) ? Globals.pps : 1, this.Find ("TapEffect" + nextCoinEffectNumber), ImageUtils.ImageNumbersAlign.Disable);
 		for (int count = 1; count <= 19; count++) {
 			this.Find ("TapEffect" + nextCoinEffectNumber_copy).transform.Find ("Number_" + count).GetComponent<UISprite> ().alpha = 0;
 		}

@@ -66,11 +66,11 @@ public class Counter {
 		
 		//5000を超えたら少数点を無視
 		if( Globals.pps > 5000 ) {
-			ulong addPoint = (ulong)((float)Globals.pps * time);
+			ulong addPoint = (ulong)(Globals.pps * time);
 			Globals.totalPoint += addPoint;
 		}
 		else {
-			double finalPoint = (double)Globals.pps * (double)time;
+			double finalPoint = (double)Globals.pps * time;
 			Globals.totalPoint += (ulong)finalPoint;
 			float fractionPoint = (float)finalPoint % 1;
 			//端数切り捨て小数点も利用
@@ -100,7 +100,7 @@ public class Counter {
 				continue;
 			}
 			//始点となる学年
-			int basePoint = (int)(Globals.itemLv[i] / 100) + 1;
+			int basePoint = Globals.itemLv[i] / 100 + 1;
 			ulong nokori  = (ulong)Globals.itemLv[i] % 100;
 			
 			for( int j = 1; j <= basePoint; j++ ) {

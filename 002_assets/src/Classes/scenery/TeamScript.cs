@@ -310,13 +310,13 @@ public class TeamScript : SceneryBase , ISceneryBase {
 	{
 
 		// 獲得済みの経験値表示
-		ImageUtils.SetImageNumbersReadableAir((int)Globals.userData["Exp"], Find("TeamScroll/ExpNumber"), ImageUtils.ImageNumbersAlign.Right);
+		ImageUtils.SetImageNumbersReadableAir(Globals.userData["Exp"], Find("TeamScroll/ExpNumber"), ImageUtils.ImageNumbersAlign.Right);
 
 		// スキル獲得に応じて増加する「ちから」「ためちから」「かいふく」「ためかいふく」の倍率を読み込み
 		BattleScript.SkillLevelUtils.UpdateWithCurrentMemberSkill();
 
 		// 攻撃力の数値表示を更新
-		Utils.SetImageNumbersWithComma((int)((float)Girl.GetTeamAttack() * (100f + BattleScript.SkillLevelUtils.currentAutoAttackUp) / 100f)
+		Utils.SetImageNumbersWithComma((int)(Girl.GetTeamAttack() * (100f + BattleScript.SkillLevelUtils.currentAutoAttackUp) / 100f)
 			,TeamScript.teamAttackUS
 			,"team_DataNumber"
 			,19
@@ -324,7 +324,7 @@ public class TeamScript : SceneryBase , ISceneryBase {
 			,"team_DataNumber_comma"
 			,6
 		);
-		Utils.SetImageNumbersWithComma((int)((float)Girl.GetTeamTapAttack() * (100f + BattleScript.SkillLevelUtils.currentTapAttackUp) / 100f)
+		Utils.SetImageNumbersWithComma((int)(Girl.GetTeamTapAttack() * (100f + BattleScript.SkillLevelUtils.currentTapAttackUp) / 100f)
 			,TeamScript.teamTapAttackUS
 			,"team_DataNumber"
 			,19
@@ -650,7 +650,7 @@ public class TeamScript : SceneryBase , ISceneryBase {
 
 		for (int i = 2; i <= 4; ++i) {
 			// 入手済み、または10番以降の女の子なら入手済み表示
-			if ((bool)Globals.equipGet[girlNumber + "-" + i] || girlNumber >= 10) {
+			if (Globals.equipGet[girlNumber + "-" + i] || girlNumber >= 10) {
 				Control.subLayouts["TeamEquip"].transform.Find("Equip_" + i + "/ButtonGot").gameObject.SetActive(true);
 				Control.subLayouts["TeamEquip"].transform.Find("Equip_" + i + "/BuyButton").gameObject.SetActive(false);
 				Control.subLayouts["TeamEquip"].transform.Find("Equip_" + i + "/canNotBuy").gameObject.SetActive(false);
@@ -692,7 +692,7 @@ public class TeamScript : SceneryBase , ISceneryBase {
 	public void EquipChange(int EquipNumber)
 	{
 		// 入手してない衣装の場合は何もしない
-		if (EquipNumber != 1 && !(bool)Globals.equipGet[equipmentGirl + "-" + EquipNumber]) {
+		if (EquipNumber != 1 && !Globals.equipGet[equipmentGirl + "-" + EquipNumber]) {
 			return;
 		}
 

@@ -391,7 +391,7 @@ public class ShopScript : SceneryBase, ISceneryBase {
 					dornetroUnityPlugin2.sendGoogleAnalyticsEvent ("director", "girl", girlNameList [this.buyingItemNumber]);
 				} else if (this.buyingItemType == "Gold" && this.buyingItemNumber != 0) {
 					// 自動放置倍率は時速/60/60/同じ　なので、最終的には普通に時速*時間で増やしても同じ
-					Globals.totalPoint += (Globals.pps > 0) ? (ulong)Globals.pps * (ulong)this.buyingItemNumber * 60 * 60 : 1 * (ulong)this.buyingItemNumber * 60 * 60;
+					Globals.totalPoint += (Globals.pps > 0) ? Globals.pps * (ulong)this.buyingItemNumber * 60 * 60 : 1 * (ulong)this.buyingItemNumber * 60 * 60;
 					Globals.SaveTotalCount ();
 					dornetroUnityPlugin2.sendGoogleAnalyticsEvent ("director", "item", this.buyingItemNumber + "h-gold");
 				} else if (this.buyingItemType == "Auto") {

@@ -210,7 +210,7 @@ public class BattleScript : SceneryBase, ISceneryBase
         {
             if (GentlemanStone.stoneCount >= 50)
             {
-                GentlemanStone.UseStone(50, "Battle_continue", (Action)(() =>
+                GentlemanStone.UseStone(50, "Battle_continue", () =>
                 {
                     selfHP = Globals.pps * 3600;
                     if (selfHP > selfHPMax)
@@ -223,10 +223,10 @@ public class BattleScript : SceneryBase, ISceneryBase
                     continueFlag = true;
                     dornetroUnityPlugin2.sendGoogleAnalyticsEvent("director", "keizoku", "");
                     StartAnimation();
-                }), (Action)(() =>
+                }, () =>
                 {
                     Control.subLayouts["ShopError"].SetActive(true);
-                }));
+                });
             }
             else
             {
@@ -979,7 +979,7 @@ public class BattleScript : SceneryBase, ISceneryBase
             }
 
             int experienceWithSkill =
-                (int)((1.0 - ((double)(enemyHP / 100) / (double)(enemyHPMax / 100))) * StageSetting.stageExp[Globals.battleStage + "-" + Globals.battleSubStage]);
+                (int)((1.0 - ((double)(enemyHP / 100) / (enemyHPMax / 100))) * StageSetting.stageExp[Globals.battleStage + "-" + Globals.battleSubStage]);
 
             return (int)(experienceWithSkill * (currentExperienceUp / 100 + 1));
         }
