@@ -33,9 +33,7 @@ public class Girl
     /// </summary>
     public static int GetSkillLV(int girlNumber)
     {
-        int skillLV = 1;
-
-        skillLV = GetLV(girlNumber) / 10 + 1;
+        int skillLV = GetLV(girlNumber) / 10 + 1;
         skillLV += GetEquip(girlNumber) - 1;
 
         if (skillLV > 14) {
@@ -75,8 +73,7 @@ public class Girl
         if (GetLV(girlNumber) == 200) {
             return 0;
         }
-        int nextExpNum = GirlsSetting.LVExp[GetLV(girlNumber) + 1] - Globals.girlExp[girlNumber];
-        return nextExpNum;
+        return GirlsSetting.LVExp[GetLV(girlNumber) + 1] - Globals.girlExp[girlNumber];
     }
 
     /// <summary>
@@ -84,7 +81,7 @@ public class Girl
     /// </summary>
     public static int GetIkkatsuLV(int girlNumber)
     {
-        int nowExp = Globals.girlExp[girlNumber] + Globals.userData["Exp"];
+        int nowExp;
         try {
             nowExp = checked(Globals.girlExp[girlNumber] + Globals.userData["Exp"]);
         } catch (System.OverflowException) {
@@ -125,9 +122,7 @@ public class Girl
     /// </summary>
     public static int GetIkkatsuSkillLV(int girlNumber)
     {
-        int skillLV = 1;
-
-        skillLV = GetIkkatsuLV(girlNumber) / 10 + 1;
+        int skillLV = GetIkkatsuLV(girlNumber) / 10 + 1;
         skillLV += GetEquip(girlNumber) - 1;
 
         if (skillLV > 14) {

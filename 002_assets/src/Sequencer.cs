@@ -111,7 +111,6 @@ public class Sequencer
 
     public static void Reset()
     {
-        _tasks = null;
         _tasks = new System.Collections.Generic.Dictionary<string, Sequence>();
     }
 
@@ -219,8 +218,7 @@ public class Sequencer
             return;
         }
 
-        var flags = CheckForceFinish(tag);
-        if (flags)
+        if (CheckForceFinish(tag))
         {
             return;
         }

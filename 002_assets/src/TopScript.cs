@@ -381,9 +381,8 @@ public class TopScript : SceneryBase, ISceneryBase
 		}, () => {
 		});
 		// 上昇アニメ
-		float YYY = mPos.y;
 		Easing.EasyStart ("TopTapEffectY" + nextCoinEffectNumber_copy, Easing.Type.QuadraticOut, 0.35f, 0.0f, 50.0f, (float progress) => {
-				this.Find ("TapEffect" + nextCoinEffectNumber_copy).transform.localPosition = new UnityEngine.Vector3 (this.Find ("TapEffect" + nextCoinEffectNumber_copy).transform.localPosition.x, YYY + 20 + progress + scattersY, 0);
+				this.Find ("TapEffect" + nextCoinEffectNumber_copy).transform.localPosition = new UnityEngine.Vector3 (this.Find ("TapEffect" + nextCoinEffectNumber_copy).transform.localPosition.x, mPos.y + 20 + progress + scattersY, 0);
 		}, () => {
 		});
 		// フル表示待ち

@@ -97,9 +97,7 @@ public class dornetroUnityPlugin2 : MonoBehaviour {
 	//	URLに設定されているパラメータをPHPから変更したい時用　その１
 	//	(例：「sp/once/?point=0」を「sp/once/?point=500」にしたい)
 	public static string getWebviewCallbackString() {
-		string CallbackString =  plugin.CallStatic<string>("getWebviewCallback");
-		
-		return CallbackString;
+		return plugin.CallStatic<string>("getWebviewCallback");
 	}
 	
 	//	URLに設定されているパラメータをPHPから変更したい時用　その２
@@ -167,8 +165,7 @@ public class dornetroUnityPlugin2 : MonoBehaviour {
 	}
 	public static void showIMobileFullScreenAd(int android_spotId, int iOS_spotId){
 		
-		int targetSpotId = -1;
-		targetSpotId = android_spotId;
+		int targetSpotId = android_spotId;
 		
 		if( !(( imobileFullScreenSpotIdInited.ContainsKey(targetSpotId) ) && ( imobileFullScreenSpotIdInited[targetSpotId] ) )){
 			throw new UnityException("dornetroUnityPlugin2 - i-mobile全画面広告ID「" + targetSpotId + "」は初期化されていません！");

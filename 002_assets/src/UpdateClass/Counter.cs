@@ -66,8 +66,7 @@ public class Counter {
 		
 		//5000を超えたら少数点を無視
 		if( Globals.pps > 5000 ) {
-			ulong addPoint = (ulong)(Globals.pps * time);
-			Globals.totalPoint += addPoint;
+			Globals.totalPoint += (ulong)(Globals.pps * time);
 		}
 		else {
 			double finalPoint = (double)Globals.pps * time;

@@ -1498,8 +1498,7 @@ public class BattleScript : SceneryBase, ISceneryBase
         {
             FaceAnimation.PlayVoice_c(75);
         }
-        int expGet = 0;
-        expGet += SkillLevelUtils.GetLosedExperienceWithUpSkill();
+        int expGet = SkillLevelUtils.GetLosedExperienceWithUpSkill();
         Utils.SetImageNumbersWithComma(expGet, new UISprite[] { null, Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_1").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_2").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_3").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_4").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_5").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_6").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_7").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_8").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_9").GetComponent<UISprite>() }, "Battle_get_exp_number", 9, new UISprite[] { null, Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Comma_1").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Comma_2").GetComponent<UISprite>() }, "Battle_get_exp_comma", 2);
         Globals.userData["Exp"] += expGet;
 

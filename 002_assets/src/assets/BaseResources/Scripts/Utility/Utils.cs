@@ -96,8 +96,6 @@ public class Utils
             strMilli = "0";
 
 
-        double TimeStamp = double.Parse(DiffSeconds + "." +  strMilli + curMilli, System.Globalization.CultureInfo.InvariantCulture);
-
-        return TimeStamp;
+        return double.Parse(DiffSeconds + "." +  strMilli + curMilli, System.Globalization.CultureInfo.InvariantCulture);
     }
 }
