@@ -51,7 +51,7 @@ public class dornetroUnityPlugin2 : MonoBehaviour {
 			latestRatioCalculatedSize = screenScale;
 		}
 		
-		return (int)((float)size * latestRatioCalculatedSize);
+		return (int)(size * latestRatioCalculatedSize);
 	}
 	
 	
