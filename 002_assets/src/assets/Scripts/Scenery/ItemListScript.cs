@@ -64,8 +64,8 @@ public class ItemListScript : SceneryBase, ISceneryBase
             itemLevel[i][2] = itemList[i].transform.Find("ItemLV2").GetComponent<UISprite>();
             itemLevel[i][3] = itemList[i].transform.Find("ItemLV3").GetComponent<UISprite>();
 
-            int v = i;
-            ClickEvent.SetOnClickEvent(itemList[v].transform.Find("ListBase"), delegate () { BuyItem(v); });
+            int i_copy = i;
+            ClickEvent.SetOnClickEvent(itemList[i_copy].transform.Find("ListBase"), delegate () { BuyItem(i_copy); });
         }
         Hide(new GameObject[] { Find("ItemListScroll/ItemListBase") });
 
