@@ -90,7 +90,7 @@ public class Sequencer
     }
     private static bool allStopped = true;
 
-    static void Log(string str)
+    static void l(string str)
     {
         System.Console.WriteLine(str);
     }
