@@ -24,7 +24,7 @@ public class BattleScript : SceneryBase, ISceneryBase
     private float tapHealPoint;
     private float latestHealTimeSec = -1;
     private ulong tapHeal;
-    private float TapAttack;
+    private float tapAttack;
     private ulong enemyAttack;
     private const float TAPPABLE_MARGIN_SEC = 0.1f;
     private bool tapped;
@@ -318,7 +318,7 @@ public class BattleScript : SceneryBase, ISceneryBase
         memberAttack[1] = SkillLevelUtils.GetAutoAttackPointWithSkill(1);
         memberAttack[2] = SkillLevelUtils.GetAutoAttackPointWithSkill(2);
         memberAttack[3] = SkillLevelUtils.GetAutoAttackPointWithSkill(3);
-        TapAttack = SkillLevelUtils.GetTapAttackPointWithSkill();
+        tapAttack = SkillLevelUtils.GetTapAttackPointWithSkill();
         autotHealPoint = SkillLevelUtils.GetAutoHealPointWithSkill();
         tapHeal = SkillLevelUtils.GetTapHealPointWithSkill();
         nextAttacker = 1;
@@ -501,7 +501,7 @@ public class BattleScript : SceneryBase, ISceneryBase
         {
             this.latestTapTimeSec = Time.time;
             this.tapped = false;
-            float point = rnd5percent(TapAttack)*this.battleSpeedUpNum;
+            float point = rnd5percent(tapAttack)*this.battleSpeedUpNum;
 
             enemyHP -= (ulong)point;
 
@@ -954,9 +954,9 @@ public class BattleScript : SceneryBase, ISceneryBase
                 UpdateWithCurrentMemberSkill();
             }
 
-            int experienceWithSkill = StageSetting.stageExp[Globals.battleStage + "-" + Globals.battleSubStage];
+            int experience = StageSetting.stageExp[Globals.battleStage + "-" + Globals.battleSubStage];
             
-            return (int)(experienceWithSkill * (currentExperienceUp / 100 + 1));
+            return (int)(experience * (currentExperienceUp / 100 + 1));
         }
         
         public static int GetBonusExperienceWithUpSkill()
@@ -966,9 +966,9 @@ public class BattleScript : SceneryBase, ISceneryBase
                 UpdateWithCurrentMemberSkill();
             }
 
-            int experienceWithSkill = StageSetting.stageBonusExp[Globals.battleStage + "-" + Globals.battleSubStage];
+            int experience = StageSetting.stageBonusExp[Globals.battleStage + "-" + Globals.battleSubStage];
 
-            return (int)(experienceWithSkill * (currentExperienceUp / 100 + 1));
+            return (int)(experience * (currentExperienceUp / 100 + 1));
         }
         
         public static int GetLosedExperienceWithUpSkill()
@@ -978,10 +978,10 @@ public class BattleScript : SceneryBase, ISceneryBase
                 UpdateWithCurrentMemberSkill();
             }
 
-            int experienceWithSkill =
+            int experience =
                 (int)((1.0 - ((double)(enemyHP / 100) / (enemyHPMax / 100))) * StageSetting.stageExp[Globals.battleStage + "-" + Globals.battleSubStage]);
 
-            return (int)(experienceWithSkill * (currentExperienceUp / 100 + 1));
+            return (int)(experience * (currentExperienceUp / 100 + 1));
         }
     }
 
