@@ -186,8 +186,8 @@ public class ShopScript : SceneryBase, ISceneryBase {
 		}
 	}
 
-	public void SetGentlemanStoneImage(bool flag) {
-		if (flag == true) {
+	public void SetGentlemanStoneImage(bool loaded) {
+		if (loaded == true) {
 			Find ("ShopScroll/StoneCount").SetActive (true);
 			Find ("ShopScroll/error_text").SetActive (false);
 			Utils.SetImageNumbers (GentlemanStone.stoneCount, gentlemanStoneUS, "shop_stone_number", 5);
