@@ -24,30 +24,30 @@ public class TopEffect {
         for (var i = 0; i < GameObject.Find("falling_object").transform.childCount; i++) {
             var childObj = GameObject.Find("falling_object").transform.GetChild(i);
             var moveY = 10;
-            var moveZ = 3;
+            var rotateZ = 3;
 
             if (childObj.name == "1") {
                 moveY = 5;
-                moveZ = 3;
+                rotateZ = 3;
             } else if (childObj.name == "2") {
                 moveY = 10;
-                moveZ = 3;
+                rotateZ = 3;
             } else if (childObj.name == "3") {
                 moveY = 15;
-                moveZ = 3;
+                rotateZ = 3;
             } else if (childObj.name == "4") {
                 moveY = 5;
-                moveZ = -3;
+                rotateZ = -3;
             } else if (childObj.name == "5") {
                 moveY = 10;
-                moveZ = -3;
+                rotateZ = -3;
             } else if (childObj.name == "6") {
                 moveY = 15;
-                moveZ = -3;
+                rotateZ = -3;
             }
 
             childObj.localPosition = new Vector3(childObj.localPosition.x, childObj.localPosition.y - moveY, childObj.localPosition.z);
-            childObj.Rotate(new Vector3(0, 0, moveZ));
+            childObj.Rotate(new Vector3(0, 0, rotateZ));
 
             if (childObj.localPosition.y < -650) {
                 Object.Destroy(childObj.gameObject);
