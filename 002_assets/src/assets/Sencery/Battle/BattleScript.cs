@@ -344,6 +344,11 @@ public class BattleScript : SceneryBase, ISceneryBase
             charactors[(CharactorType)(i + 3)] = new Charactor("SS_Enemy" + i, 0, GirlsSetting.GetEnemyCharaDefByIndex(enemyId));
             charactors[(CharactorType)(i + 3)].isEnemy = true;
         }
+        foreach (ThrowableItem throwable in throwableItems)
+        {
+            Object.Destroy(throwable.gameObject);
+        }
+        throwableItems.Clear();
         for (int i = 0; i < 100; i++)
         {
             ThrowableItem throwable = new ThrowableItem("throwable_satutaba");
@@ -1138,7 +1143,7 @@ public class BattleScript : SceneryBase, ISceneryBase
         getImageDict["5-5"] = "boost_5_5";
         getImageDict["6-3"] = "boost_6_3";
         getImageDict["6-5"] = "boost_6_5";
-        getImageDict["7-1"] = "boost_3_1";
+        getImageDict["7-1"] = "boost_7_1";
         getImageDict["7-5"] = "boost_7_5";
         getImageDict["8-1"] = "boost_8_1";
         getImageDict["8-5"] = "boost_8_5";
@@ -1502,9 +1507,9 @@ public class BattleScript : SceneryBase, ISceneryBase
         Utils.SetImageNumbersWithComma(expGet, new UISprite[] { null, Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_1").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_2").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_3").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_4").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_5").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_6").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_7").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_8").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Number_9").GetComponent<UISprite>() }, "Battle_get_exp_number", 9, new UISprite[] { null, Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Comma_1").GetComponent<UISprite>(), Control.subLayouts["BattleLose"].transform.Find("Exp_Get/Comma_2").GetComponent<UISprite>() }, "Battle_get_exp_comma", 2);
         Globals.userData["Exp"] += expGet;
 
-        if (Globals.userData["Exp"] > 999999999)
+        if (Globals.userData["Exp"] > 2000000000)
         {
-            Globals.userData["Exp"] = 999999999;
+            Globals.userData["Exp"] = 2000000000;
         }
         Control.subLayouts["BattleLose"].SetActive(true);
 
