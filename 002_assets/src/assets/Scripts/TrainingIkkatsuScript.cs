@@ -35,6 +35,10 @@ public class TrainingIkkatsuScript : SceneryBase, ISceneryBase
 					Globals.userData ["Exp"] -= 2103960172 - Globals.girlExp [i_copy];
 					Globals.girlExp [i_copy] = 2103960172;
 				}
+				if (Globals.girlExp [i_copy] > 2103960172) {
+					Globals.userData ["Exp"] += Globals.girlExp [i_copy] - 2103960172;
+					Globals.girlExp [i_copy] = 2103960172;
+				}
 				SetMemberList ();
 			}
 			);
