@@ -93,7 +93,7 @@ public class ShopScript : SceneryBase, ISceneryBase {
 		ClickEvent.SetOnClickEvent (Control.subLayouts ["ShopBuy"].transform.Find ("stonePopup_buy_tokutei"),	delegate(){ Control.subLayouts ["ShopTokutei"].SetActive (true); });
 		ClickEvent.SetOnClickEvent (Control.subLayouts ["ShopBuy"].transform.Find ("stonePopup_buy_info"),		delegate(){ Application.OpenURL("http://app-point.example/info/?app_id=" + com.dornetro.unityLibraries.LS.Globals.dornetroAppId + "&uuid=" + com.dornetro.unityLibraries.LS.Globals.UUID); });
 
-		ClickEvent.SetOnClickEvent (Control.subLayouts ["ShopGet"].transform.Find ("stonePopup_get_peke"),	delegate(){ if (Globals.userData ["AdOffBought"] == 0) { AdManager.GetInstance().Get("IMobileIconAd").Hide(); } this.buyingItemType = string.Empty; this.buyingPrice = 0; Control.subLayouts ["ShopGet"].SetActive (false); });
+		ClickEvent.SetOnClickEvent (Control.subLayouts ["ShopGet"].transform.Find ("stonePopup_get_peke"),	delegate(){ if (Globals.userData ["AdOffBought"] == 0) { AdManager.GetInstance().Get("IMobileIconAd").Show(); } this.buyingItemType = string.Empty; this.buyingPrice = 0; Control.subLayouts ["ShopGet"].SetActive (false); });
 		ClickEvent.SetOnClickEvent (Control.subLayouts ["ShopGet"].transform.Find ("ButtonGet"),			delegate(){ this.BuyItemByStone(); });
 		ClickEvent.SetOnClickEvent (Control.subLayouts ["ShopGet"].transform.Find ("StoneBuy"),				delegate(){ if (Globals.userData ["AdOffBought"] == 0) { AdManager.GetInstance().Get("IMobileIconAd").Hide(); } Control.subLayouts ["ShopBuy"].SetActive (true); });
 
