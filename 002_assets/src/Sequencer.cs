@@ -192,7 +192,7 @@ public class Sequencer
     {
         if (allStopped)
         {
-            return true;
+            return false;
         }
 
         return !(!_tasks.ContainsKey(tag) || _tasks[tag] == null || _tasks[tag].Count == 0);
@@ -257,7 +257,7 @@ public class Sequencer
             return;
         }
 
-        foreach (var tag in _tasks)
+        foreach (var tag in System.Linq.Enumerable.ToArray(_tasks))
         {
             if (tag.Value.Count != 0)
             {
@@ -349,11 +349,13 @@ public class Sequencer
 
     public static void Pause(string tag)
     {
+        Add(tag);
         _tasks[tag].paused = true;
     }
 
     public static void Resume(string tag)
     {
+        Add(tag);
         _tasks[tag].paused = false;
     }
 
