@@ -82,7 +82,7 @@ public class Utils
     {
         DateTime dt = DateTime.Now;
 
-        DateTime dt1970 = new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc);
+        DateTime dt1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
         int DiffSeconds = (int)(DateTime.UtcNow - dt1970).TotalSeconds;
 
